@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class BombController : MonoBehaviour {
 
@@ -9,6 +10,7 @@ public class BombController : MonoBehaviour {
 
 	public float explosionRadius = 3.0f;
 	public float fuseTime = 10f; 
+	public Transform[] path;
 
 	void Awake () {
 		player = GameObject.FindGameObjectWithTag("Player");
@@ -30,6 +32,13 @@ public class BombController : MonoBehaviour {
 		if(collision.gameObject.tag == "Explodable" && spellController.isOnFire){
 			Explode();
 		}
+	}
+
+	public void StartFollowingPath (){
+		Hashtable args = new Hashtable();
+		args.Add("path", path);
+		args.Add("time", 1.5f);
+		iTween.MoveTo(gameObject, args);
 	}
 
 	public void IgniteFuse (){

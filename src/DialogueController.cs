@@ -213,7 +213,7 @@ public class DialogueController : MonoBehaviour {
 
     /// <summary>
     /// Destroying the marker here means it shows only until the character first speaks. This relies
-    /// on mainUIScript, which Activate assigns.
+    /// on mainUIScript, which Activate and AutomaticResponse assign.
     /// </summary>
     private void ActivateDialogue() {
         if (questionMarkInstance != null) {
@@ -314,6 +314,10 @@ public class DialogueController : MonoBehaviour {
     /// whatever line is showing.
     /// </summary>
     public void AutomaticResponse(float deactivateDelay) {
+        if (MainUI == null) {
+            MainUI = GameObject.FindGameObjectWithTag("Player").transform.parent.gameObject.GetComponentInChildren<Canvas>();
+        }
+        mainUIScript = MainUI.GetComponent<MainUI>();
         ActivateDialogue();
         StartCoroutine(DelayedDeactivation(deactivateDelay));
     }

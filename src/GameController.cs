@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class GameController : MonoBehaviour {
 
@@ -17,5 +18,11 @@ public class GameController : MonoBehaviour {
 		} else if (gController != this) {
 			Destroy (gameObject);
 		}
+	}
+
+	public void LoadNextLevel(){
+		int next = SceneManager.GetActiveScene().buildIndex + 1;
+		PlayerPrefs.SetInt("scene" + next + "Coins", numCoins);
+		SceneManager.LoadScene(next);
 	}
 }

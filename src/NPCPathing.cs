@@ -24,16 +24,14 @@ public class NPCPathing : MonoBehaviour
 	{
 		agent = GetComponent<NavMeshAgent>();
 
-		if (automaticallyMove)
-		{
-			GoToTarget();
-		}
-
-		// This lookup runs after the automatic GoToTarget, so that first call sees only a
-		// hobbleScript assigned in the Inspector.
 		if (!hobbleScript)
 		{
 			hobbleScript = GetComponentInChildren<NPCHobble>();
+		}
+
+		if (automaticallyMove)
+		{
+			GoToTarget();
 		}
 	}
 

@@ -68,9 +68,9 @@ public class NPCTurnToFacePlayer : MonoBehaviour
 		{
 			float angleBetween = Quaternion.Angle(transformToRotate.rotation, tgtRotation);
 			// Speed shrinks with the remaining angle, which gives an ease-out. With smoothAmount 1
-			// and 90° to go, the speed is 90/180*500 = 250°/s. With smoothAmount 0 it is
-			// 90/180*1500 = 750°/s.
-			float rotateSpeed = angleBetween / 180 * (((1 - smoothAmount) * 1000) + 500) * Time.deltaTime;
+			// and 90° to go, the speed is 90/180*1500 = 750°/s. With smoothAmount 0 it is
+			// 90/180*500 = 250°/s.
+			float rotateSpeed = angleBetween / 180 * ((smoothAmount * 1000) + 500) * Time.deltaTime;
 
 			transformToRotate.rotation = Quaternion.RotateTowards(transformToRotate.rotation, tgtRotation, rotateSpeed);
 		}

@@ -23,7 +23,7 @@ public class PrinterTrayController : MonoBehaviour {
 
             Invoke("MoveTrayIn", 1);
 
-            dialogue.GetComponent<DialogueController>().RespondToEffect();
+            dialogue.GetComponent<DialogueController>().RespondToEffect(0f);
         }
     }
 

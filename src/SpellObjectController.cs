@@ -141,6 +141,11 @@ public class SpellObjectController : MonoBehaviour
         ActivateEffects(6);
     }
 
+    public void Delete()
+    {
+        Destroy(gameObject);
+    }
+
     public void KillParticle()
     {
         Destroy(currSpellParticle);

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum SpellType
+{
+    NONE,
+    FIRE,
+    WATER,
+    EARTH,
+    AIR,
+    ICE,
+    LIGHTNING
+}

@@ -101,17 +101,11 @@ public class PlayerController : MonoBehaviour
     void Use()
     {
         if (memoOpen)
-        {
             mainUI.SendMessage("NextMemoText");
-        }
         else if (itemCarryJoint.connectedBody)
-        {
             DropItem();
-        }
         else if (activatable)
-        {
             activatable.SendMessage("Activate", gameObject);
-        }
         else if (carryable)
         {
             itemCarryJoint.connectedBody = carryable;

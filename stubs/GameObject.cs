@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -61,8 +62,24 @@ namespace UnityEngine
             c.go = this;
             comps.Add(c);
             c.OnAdded();
+            if (c is MonoBehaviour) Serialized(c);
             if (InScene && !Host.building) Host.Awake(c);
             return c;
+        }
+
+        // As the engine's serializer does, a script's serialized strings, arrays, lists and
+        // serializable classes start empty rather than null.
+        static void Serialized(Component c)
+        {
+            foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+            {
+                Type t = f.FieldType;
+                if (f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.DeclaringType.Assembly == typeof(GameObject).Assembly) continue;
+                if (t == typeof(string)) f.SetValue(c, "");
+                else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && (t.IsSerializable || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
+                    f.SetValue(c, Activator.CreateInstance(t));
+            }
         }
 
         public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();

@@ -77,7 +77,7 @@ namespace UnityEngine
                 if (f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.DeclaringType.Assembly == typeof(GameObject).Assembly) continue;
                 if (t == typeof(string)) f.SetValue(c, "");
                 else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
-                else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && (t.IsSerializable || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
+                else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && (t.IsDefined(typeof(SerializableAttribute), false) || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
                     f.SetValue(c, Activator.CreateInstance(t));
             }
         }

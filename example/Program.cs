@@ -38,10 +38,7 @@ public static class Program
 		Host.Frame();
 		Show("The scene is loaded");
 
-		Host.SetAxis("Vertical", 1);
-		Host.Run(0.8f);
-		Host.SetAxis("Vertical", 0);
-		Host.Frame();
+		World.Hold("Vertical", 0.8f);
 		Show("Walked up to the wizard");
 
 		World.Press(KeyCode.E);
@@ -60,10 +57,7 @@ public static class Program
 		World.Press(KeyCode.Alpha1);
 		Show("Picked a spell with key 1");
 
-		Host.SetAxis("Horizontal", 1);
-		Host.Run(1f);
-		Host.SetAxis("Horizontal", 0);
-		Host.Frame();
+		World.Hold("Horizontal", 1f);
 		Show("Turned to the log");
 
 		Host.SetButton("Fire2", true);
@@ -82,7 +76,8 @@ public static class Program
 			+ world.player.transform.eulerAngles.y.ToString("0") + " degrees");
 		Console.WriteLine("  cursor: " + Shown("(Cursor) ", "Talk", "Interact", "Grabbing", "Wand Active", "Wand Inactive", "E", "X")
 			+ "; wand shown: " + world.wand.activeSelf
-			+ "; spells on the HUD: " + Shown("(Keyboard) ", "Fire", "Water", "Earth", "Air", "Ice", "Lightning")
+			+ "; pad spell wheel shown: " + world.Hud<Image>("Spell Wheel").enabled
+			+ "; keyboard spells shown: " + Shown("(Keyboard) ", "Fire", "Water", "Earth", "Air", "Ice", "Lightning")
 			+ "; picked: " + Shown("(Keyboard) ", "Fire Background", "Water Background", "Earth Background",
 				"Air Background", "Ice Background", "Lightning Background"));
 	}

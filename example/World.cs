@@ -196,6 +196,15 @@ public class World
 		return new Effect { gameObject = target, message = message, messageParam = param };
 	}
 
+	// Holds an axis at 1 for the seconds given, then lets it go for a frame.
+	public static void Hold(string axis, float seconds)
+	{
+		Host.SetAxis(axis, 1);
+		Host.Run(seconds);
+		Host.SetAxis(axis, 0);
+		Host.Frame();
+	}
+
 	// Presses a key, then lets the frames run for the seconds given.
 	public static void Press(KeyCode key, float seconds = 0)
 	{

@@ -5,7 +5,6 @@ namespace UnityEngine.AI
     {
         public float speed = 3.5f;
         public float stoppingDistance;
-        public bool isStopped;
         public bool hasPath { get; private set; }
         public Vector3 velocity { get; private set; }
         Vector3 target;
@@ -22,7 +21,7 @@ namespace UnityEngine.AI
         internal override void EngineFrame(float dt)
         {
             velocity = Vector3.zero;
-            if (!hasPath || isStopped) return;
+            if (!hasPath) return;
             Vector3 offset = target - transform.position;
             float distance = offset.magnitude;
             if (distance <= stoppingDistance || distance == 0) { hasPath = false; return; }

@@ -48,8 +48,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Timed { owner = this, method = methodName, due = Host.now + time });
-        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == (object)this);
-        public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.owner == (object)this && i.method == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -57,9 +55,7 @@ namespace UnityEngine
             Host.Step(c);
             return c;
         }
-        public void StopAllCoroutines() => Host.routines.RemoveAll(r => r.owner == (object)this);
 
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }

@@ -33,9 +33,7 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetButton(string buttonName) => held.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => down.Contains(buttonName);
-        public static bool GetButtonUp(string buttonName) => up.Contains(buttonName);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static Vector3 mousePosition => Host.mousePosition;
     }
 }

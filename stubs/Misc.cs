@@ -15,7 +15,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Host.Write(message);
-        public static void LogWarning(object message) => Host.Write(message);
         public static void LogError(object message) => Host.Write(message);
     }
 
@@ -32,13 +31,8 @@ namespace UnityEngine
         internal static Dictionary<string, object> prefs = new Dictionary<string, object>();
         public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => prefs[key] = value;
         public static void SetFloat(string key, float value) => prefs[key] = value;
-        public static void SetString(string key, string value) => prefs[key] = value;
-        public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void DeleteAll() => prefs.Clear();
-        public static void Save() { }
     }
 
     public static class Resources
@@ -60,7 +54,6 @@ namespace UnityEngine
                 if (layerName != "" && LayerToName(i) == layerName) return i;
             return -1;
         }
-        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
         public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int value) => new LayerMask { value = value };
     }

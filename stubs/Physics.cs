@@ -39,12 +39,6 @@ namespace UnityEngine
         internal override Vector3 Size => size;
     }
 
-    public class SphereCollider : Collider
-    {
-        public float radius = 0.5f;
-        internal override Vector3 Size => Vector3.one * 2 * radius;
-    }
-
     public class MeshCollider : Collider
     {
         public bool convex;
@@ -63,9 +57,9 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
+        public Vector3 velocity;
         public float mass = 1, drag;
-        public bool isKinematic, useGravity = true;
+        public bool isKinematic;
         public RigidbodyConstraints constraints;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
@@ -93,8 +87,6 @@ namespace UnityEngine
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
             if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
             if (v != Vector3.zero) transform.position += v * dt;
-            if ((constraints & RigidbodyConstraints.FreezeRotation) == 0 && angularVelocity != Vector3.zero)
-                transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
         }
     }
 

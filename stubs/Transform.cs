@@ -35,15 +35,11 @@ namespace UnityEngine
             return new Vector3(Div(r.x, ls.x), Div(r.y, ls.y), Div(r.z, ls.z));
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void Translate(Vector3 t) => position += rotation * t;
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void Rotate(Vector3 eulers) => lr = lr * Quaternion.Euler(eulers);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void LookAt(Vector3 target) => rotation = Quaternion.LookRotation(target - position);
-        public void LookAt(Transform target) => LookAt(target.position);
 
         public Transform parent { get => p; set => SetParent(value); }
         public void SetParent(Transform parent) => SetParent(parent, true);
@@ -91,6 +87,5 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector3 anchoredPosition3D { get => lp; set => lp = value; }
-        public Vector2 anchoredPosition { get => lp; set => lp = new Vector3(value.x, value.y, lp.z); }
     }
 }

@@ -60,9 +60,7 @@ public static class Program
 		World.Hold("Horizontal", 1f);
 		Show("Turned to the log");
 
-		Host.SetButton("Fire2", true);
-		Host.Frame();
-		Host.SetButton("Fire2", false);
+		World.Cast(KeyCode.Alpha1);
 		Host.Run(0.5f);
 		Show("Cast the spell at the log");
 		Console.WriteLine("  fire pit lit: " + firepit.isOnFire);

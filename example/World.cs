@@ -205,6 +205,15 @@ public class World
 		Host.Frame();
 	}
 
+	// Picks a spell with its key, then casts it with Fire2 for one frame.
+	public static void Cast(KeyCode spell)
+	{
+		Host.Press(spell);
+		Host.SetButton("Fire2", true);
+		Host.Frame();
+		Host.SetButton("Fire2", false);
+	}
+
 	// Presses a key, then lets the frames run for the seconds given.
 	public static void Press(KeyCode key, float seconds = 0)
 	{

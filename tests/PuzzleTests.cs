@@ -51,10 +51,7 @@ public class PuzzleTests
 	{
 		w.player.transform.position = P(at) - Z2;
 		w.player.SendMessage("EnableWand");
-		Host.Press(KeyCode.Alpha0 + spell);
-		Host.SetButton("Fire2", true);
-		Host.Frame();
-		Host.SetButton("Fire2", false);
+		World.Cast(KeyCode.Alpha0 + spell);
 	}
 
 	static void Carry(GameObject item, GameObject to)

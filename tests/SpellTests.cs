@@ -29,14 +29,6 @@ public class SpellTests
 		return s;
 	}
 
-	static void Cast(KeyCode key)
-	{
-		Host.Press(key);
-		Host.SetButton("Fire2", true);
-		Host.Frame();
-		Host.SetButton("Fire2", false);
-	}
-
 	[Fact]
 	public void SpellHudAndCrosshair()
 	{
@@ -87,21 +79,21 @@ public class SpellTests
 	public void CastAtSpellObjects()
 	{
 		SpellObjectController s = Wand(o => o.isFlammable = o.isWaterable = o.isAirable = o.isIceable = o.isLightningable = true);
-		Cast(KeyCode.Alpha1);
+		World.Cast(KeyCode.Alpha1);
 		Assert.True(s.isOnFire && Alpha == 0.1f && s.transform.Find("Fire Spell(Clone)"));
-		Cast(KeyCode.Alpha2);
+		World.Cast(KeyCode.Alpha2);
 		Assert.True(!s.isOnFire && s.isWet && Alpha == 0.2f);
-		Cast(KeyCode.Alpha4);
+		World.Cast(KeyCode.Alpha4);
 		Assert.True(s.isAired && Alpha == 0.4f);
-		Cast(KeyCode.Alpha6);
+		World.Cast(KeyCode.Alpha6);
 		Assert.True(s.isElectrified && Alpha == 0.6f && s.transform.Find("Sparks(Clone)"));
-		Cast(KeyCode.Alpha5);
+		World.Cast(KeyCode.Alpha5);
 		Assert.True(s.isIced && Alpha == 0.5f);
 
-		Cast(KeyCode.Alpha3);
+		World.Cast(KeyCode.Alpha3);
 		GameObject cube = GameObject.Find("EarthCube(Clone)");
 		Assert.Equal(new Vector3(0, 0, 2), cube.transform.position);
-		Cast(KeyCode.Alpha4);
+		World.Cast(KeyCode.Alpha4);
 		Assert.Equal(new Vector3(0, 0, 5), cube.GetComponent<Rigidbody>().velocity);
 		Assert.DoesNotContain(Host.Log, l => l.Contains("has no receiver"));
 	}
@@ -220,7 +212,7 @@ public class SpellTests
 		World.Add<DoSomethingWhenTriggered>(plate).onlyTriggerOnce = false;
 		World.Effects(plate, Array.ConvertAll(flags, f => World.Fx(s.gameObject, "Toggle" + f)));
 		foreach (KeyCode k in new[] { KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha4, KeyCode.Alpha5, KeyCode.Alpha6 })
-			Cast(k);
+			World.Cast(k);
 		Assert.True(Alpha == 0 && !s.isOnFire && !s.isWet && !s.isAired && !s.isIced && !s.isElectrified);
 
 		foreach (bool on in new[] { true, false })
@@ -256,8 +248,8 @@ public class SpellTests
 	public void OnlyTriggerOnce()
 	{
 		SpellObjectController s = Wand(o => o.isFlammable = o.isWaterable = o.onlyTriggerOnce = true);
-		Cast(KeyCode.Alpha1);
-		Cast(KeyCode.Alpha2);
+		World.Cast(KeyCode.Alpha1);
+		World.Cast(KeyCode.Alpha2);
 		Assert.True(s.isWet && Alpha == 0.1f);
 	}
 
@@ -265,14 +257,14 @@ public class SpellTests
 	public void IceRefusesFreezeAndLightningUntilFire()
 	{
 		SpellObjectController s = Wand(o => o.isIceable = o.isLightningable = o.isWaterable = o.isFlammable = true);
-		Cast(KeyCode.Alpha5);
-		Cast(KeyCode.Alpha2);
+		World.Cast(KeyCode.Alpha5);
+		World.Cast(KeyCode.Alpha2);
 		Assert.True(s.isIced && Alpha == 0.2f);
-		Cast(KeyCode.Alpha5);
-		Cast(KeyCode.Alpha6);
+		World.Cast(KeyCode.Alpha5);
+		World.Cast(KeyCode.Alpha6);
 		Assert.True(Alpha == 0.2f && !s.isElectrified && !s.transform.Find("Sparks(Clone)"));
-		Cast(KeyCode.Alpha1);
-		Cast(KeyCode.Alpha6);
+		World.Cast(KeyCode.Alpha1);
+		World.Cast(KeyCode.Alpha6);
 		Assert.True(!s.isIced && s.isElectrified && Alpha == 0.6f);
 	}
 
@@ -290,7 +282,7 @@ public class SpellTests
 			o.currSpellParticle = fire;
 			o.isWaterable = o.isFlammable = true;
 		});
-		Cast(KeyCode.Alpha2);
+		World.Cast(KeyCode.Alpha2);
 		ParticleSystem ps = flames.GetComponent<ParticleSystem>();
 		Assert.True(!embers && flames && !ps.isPlaying && ps.playbackSpeed == 2);
 		Host.Run(1.9f);
@@ -298,9 +290,9 @@ public class SpellTests
 		Host.Run(0.2f);
 		Assert.False(fire);
 
-		Cast(KeyCode.Alpha1);
+		World.Cast(KeyCode.Alpha1);
 		ps = s.currSpellParticle.GetComponent<ParticleSystem>();
-		Cast(KeyCode.Alpha2);
+		World.Cast(KeyCode.Alpha2);
 		Assert.True(ps.playbackSpeed == 2 && ps);
 		Host.Run(1f);
 		Assert.False(ps);

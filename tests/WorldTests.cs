@@ -81,10 +81,7 @@ public class WorldTests
 		w.player.SendMessage("EnableWand");
 		void Cast(KeyCode k, int r, float a, float b, float c)
 		{
-			Host.Press(k);
-			Host.SetButton("Fire2", true);
-			Host.Frame();
-			Host.SetButton("Fire2", false);
+			World.Cast(k);
 			Host.Frame();
 			Assert.Equal(("r" + r, a, b, c), (d.followupText[0], hair.GetBlendShapeWeight(0), hair.GetBlendShapeWeight(1), hair.GetBlendShapeWeight(2)));
 		}

@@ -14,10 +14,8 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        Material m_Material;
 
         public RectTransform rectTransform => transform as RectTransform;
-        public Material material { get => m_Material ??= new Material(); set => m_Material = value; }
 
         internal override void OnAdded() { gameObject.EnsureRectTransform(); }
     }

@@ -58,8 +58,8 @@ public class DialogueController : MonoBehaviour {
 
     #region Temporary respond variables
     /// <summary>
-    /// These are set by the two-argument RespondToEffect. When the follow-up ends, Activate copies
-    /// oldResponse back into followupText.
+    /// These are set by the two-argument RespondToEffect. When the next follow-up ends, Activate copies
+    /// oldResponse back into followupText and clears finishTempResponse.
     /// </summary>
     public bool finishTempResponse;
     public ResponseText oldResponse;
@@ -170,6 +170,7 @@ public class DialogueController : MonoBehaviour {
                     // the response plays only once.
                     if (finishTempResponse) {
                         followupText = oldResponse.textBody;
+                        finishTempResponse = false;
                     }
                 }
             } else {

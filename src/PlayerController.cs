@@ -55,7 +55,10 @@ public class PlayerController : MonoBehaviour
         Face();
 
         if (Input.GetKeyDown(KeyCode.E) || Input.GetKeyDown(KeyCode.JoystickButton2))
+        {
+            mainUI.SendMessage("ShowControllerSpells", !Input.GetKeyDown(KeyCode.E));
             Use();
+        }
 
         if (wandEnabled)
         {

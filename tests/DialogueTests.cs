@@ -101,7 +101,7 @@ public class DialogueTests
 		Assert.False(w.wand.activeSelf);
 		World.Press(KeyCode.E);
 		Assert.False(On("Text Bubble") || On("Portrait") || voice.isPlaying);
-		Assert.True(w.wand.activeSelf);
+		Assert.True(w.wand.activeSelf && On("(Cursor) E") && !On("(Cursor) X"));
 		Assert.Equal(0, w.Hud<Image>("Portrait Accessory").color.a);
 		Assert.DoesNotContain(Host.Log, l => l.Contains("has no receiver"));
 	}
@@ -131,13 +131,8 @@ public class DialogueTests
 		World.Reset();
 		Host.Build(() => w = World.Rig());
 		Host.Frame();
-		foreach (bool pad in new[] { true, false })
+		foreach (bool pad in new[] { false, true })
 		{
-			if (!pad)
-			{
-				w.player.SendMessage("EnableWand");
-				World.Press(KeyCode.Alpha1);
-			}
 			w.canvas.SendMessage("ShowMemo", true);
 			Assert.True(On("Memo Background") && On("Memo Text 1"));
 			Host.SetAxis("Vertical", 1);
@@ -220,6 +215,7 @@ public class DialogueTests
 		Assert.Equal(new[] { "R0" }, Talk());
 		Assert.Equal(new[] { "F" }, Talk());
 		fx.ActivateEffect(2);
+		Assert.Equal(new[] { "R1" }, Talk());
 		Assert.Equal(new[] { "R1" }, Talk());
 	}
 

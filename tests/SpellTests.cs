@@ -42,8 +42,8 @@ public class SpellTests
 		});
 		Host.Frame();
 		Assert.True(On("(Cursor) Talk") && On("(Cursor) X") && !w.wand.activeSelf && !On("(Controller) Fire"));
-		World.Press(KeyCode.E, 1);
-		World.Press(KeyCode.E);
+		World.Press(KeyCode.JoystickButton2, 1);
+		World.Press(KeyCode.JoystickButton2);
 		Assert.True(w.wand.activeSelf && On("(Controller) Fire") && On("Spell Wheel") && !On("(Keyboard) Fire"));
 
 		Transform body = wizard.transform.parent;

@@ -60,7 +60,7 @@ public class BombController : MonoBehaviour {
 		GameObject particles = (GameObject) Instantiate(explosionParticles);
 		particles.transform.position = transform.position;
 		particles.GetComponent<ParticleSystem>().Emit(80);
-		RaycastHit[] hits = Physics.SphereCastAll(gameObject.transform.position, explosionRadius, new Vector3(1, 0, 0), 10f, (1 << 0 | 1 << 10));
+		RaycastHit[] hits = Physics.SphereCastAll(gameObject.transform.position, explosionRadius, new Vector3(1, 0, 0), 0f, (1 << 0 | 1 << 10));
 		foreach(RaycastHit hit in hits) {
 			Debug.Log("Explosion touched : " + hit.collider.gameObject.name);
 			if(hit.collider.gameObject != gameObject && !hit.collider.gameObject.name.Contains("Bomb")){

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
@@ -309,8 +310,11 @@ public class FinalSceneController : MonoBehaviour
 		if (newText.Length > 0) {
 			if (newText [0] == '|') {
 				string[] delayAndText = newText.Split ('|');
+				dialogueTextbox.fontStyle = FontStyle.Normal;
 				if (delayAndText.Length == 3) {
-					float.TryParse (delayAndText [1], out newLetterDelay);
+					if (!float.TryParse (delayAndText [1], NumberStyles.Float, CultureInfo.InvariantCulture, out newLetterDelay)) {
+						newLetterDelay = letterDelay;
+					}
 					acceptedText = delayAndText [2];
 				} else {
 					acceptedText = delayAndText [delayAndText.Length - 1];
@@ -411,6 +415,9 @@ public class FinalSceneController : MonoBehaviour
 		{
 			nextWord += nextChar;
 			nextChar = fullText [++i];
+		}
+		if (nextChar != ' ') {
+			nextWord += nextChar;
 		}
 
 		return nextWord;

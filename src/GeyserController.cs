@@ -76,7 +76,7 @@ public class GeyserController : MonoBehaviour
 
 				float force = verticalForceMagnitude / ((hit.distance * hit.distance) / 1000.0f + 1);
 				Vector3 relativeForce = upwards * force;
-				hit.collider.attachedRigidbody.AddRelativeForce(relativeForce);
+				hit.collider.attachedRigidbody.AddForce(relativeForce);
 			}
 			else {
 				hittingEarthCube = false;

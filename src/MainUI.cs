@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
+using System.Globalization;
 using UnityEngine.SceneManagement;
 using UnityStandardAssets.CrossPlatformInput;
 
@@ -530,8 +531,11 @@ public class MainUI : MonoBehaviour {
 		if (newText.Length > 0) {
 			if (newText[0] == '|') {
 				string[] splitText = newText.Split('|');
+				dialogueTextbox.fontStyle = FontStyle.Normal;
 				if (splitText.Length == 3) {
-					float.TryParse(splitText[1], out realDelay);
+					if (!float.TryParse(splitText[1], NumberStyles.Float, CultureInfo.InvariantCulture, out realDelay)) {
+						realDelay = letterDelay;
+					}
 					realText = splitText[2];
 				}
 				else {
@@ -613,6 +617,9 @@ public class MainUI : MonoBehaviour {
 			result += curr;
 			curr = fullText[++i];
 		}
+		if (curr != ' ') {
+			result += curr;
+		}
 		return result;
 	}
 
@@ -632,7 +639,7 @@ public class MainUI : MonoBehaviour {
         memoText6.enabled = false;
         currentText = display ? 1 : -1;
 
-		if (keyboardAir.enabled) {
+		if (!usingController) {
 			this.keyboardMoreText.enabled = display;
 			this.controllerMoreText.enabled = false;
 		}
@@ -910,7 +917,7 @@ public class MainUI : MonoBehaviour {
 			// Make the spell wheel move to the center
 			controllerRightBumper.enabled = false;
 			controllerLeftBumper.enabled = false;
-			controllerSpellsGroup.localScale = 2f * controllerSpellsGroup.localScale;
+			controllerSpellsGroup.localScale = spellGroupCenterScaling * controllerSpellsGroup.localScale;
 			controllerSpellsGroup.localPosition = new Vector3(0, -20, 0);
 			spellGroupInCenter = true;
 			ChangeState();

@@ -44,7 +44,7 @@ public class NPCHobble : MonoBehaviour
 	public void HopUp()
 	{
 		Hashtable hash = new Hashtable();
-		hash.Add("position", new Vector3(transform.localPosition.x, transform.localPosition.y + hopHeight));
+		hash.Add("position", new Vector3(transform.localPosition.x, transform.localPosition.y + hopHeight, transform.localPosition.z));
 		hash.Add("time", hopDuration);
 		hash.Add("easetype", iTween.EaseType.easeOutQuad);
 		hash.Add("oncomplete", "HopDown");
@@ -55,7 +55,7 @@ public class NPCHobble : MonoBehaviour
 	public void HopDown()
 	{
 		Hashtable hash = new Hashtable();
-		hash.Add("position", new Vector3(transform.localPosition.x, transform.localPosition.y - hopHeight));
+		hash.Add("position", new Vector3(transform.localPosition.x, transform.localPosition.y - hopHeight, transform.localPosition.z));
 		hash.Add("time", hopDuration);
 		hash.Add("easetype", iTween.EaseType.easeInQuad);
 		hash.Add("oncomplete", "HopUp");
@@ -110,6 +110,7 @@ public class NPCHobble : MonoBehaviour
 	public void StopHobbling()
 	{
 		iTween.Stop(gameObject);
+		firstTilt = true;
 		// Only the height and the Z tilt are reset. X and Z position and the other angles stay
 		// where the tween left them.
 		transform.localPosition = new Vector3(transform.localPosition.x, groundedPos.y, transform.localPosition.z);

@@ -71,9 +71,8 @@ public class SpellObjectController : MonoBehaviour
                 {
                     Destroy(childNode);
                 }
-
-                Invoke("KillParticle", 2);
             }
+            Destroy(currSpellParticle, 2);
         }
         else if(currSpellParticle && currSpellParticle.GetComponent<ParticleController>())
         {

@@ -178,7 +178,7 @@ public class SwordController : MonoBehaviour
             onAnvil = false;
         }
 
-        else if (other.gameObject.name.Contains("Water Trough"))
+        else if (other.gameObject.name.Contains("Water Trough") || other.gameObject.name.Contains("Cauldron"))
         {
             inTrough = false;
             waterTrough = null;

@@ -321,7 +321,7 @@ public class PuzzleTests
 	public void SwordStagesKeepTheirOrder()
 	{
 		World.Reset();
-		GameObject s = null, hammer = null;
+		GameObject s = null, hammer = null, pot = null;
 		Host.Build(() =>
 		{
 			Forge();
@@ -329,6 +329,9 @@ public class PuzzleTests
 			s = UnityEngine.Object.Instantiate(sword);
 			hammer = Zone("Hammer", 20, 0);
 			Add<Rigidbody>(hammer);
+			pot = Zone("Cauldron", -6, 12);
+			Obj("Water", pot.transform);
+			Add<WaterContainerController>(pot);
 		});
 		Host.Frame();
 		SwordController c = s.GetComponent<SwordController>();
@@ -352,6 +355,11 @@ public class PuzzleTests
 		blow();
 		blow();
 		Assert.True(c.isHammered);
+		Put(s, pot);
+		Put(s, anvil);
+		pot.GetComponent<WaterContainerController>().FillWater();
+		Host.Frame();
+		Assert.True(c.isHot && !c.complete);
 	}
 
 	[Fact]

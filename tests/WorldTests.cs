@@ -198,6 +198,7 @@ public class WorldTests
 		Assert.Equal((2f, 12f, 2f, 1f), P());
 		Assert.True(hurt.enabled);
 		Rigidbody cube = Cube(w, 0, 2, 10).GetComponent<Rigidbody>();
+		cube.transform.rotation = Quaternion.Euler(180, 0, 0);
 		Host.Run(1);
 		Assert.True(cube.velocity.y > 0 && !hurt.enabled && Steps(w) == 1);
 		Host.Run(4);
@@ -209,7 +210,7 @@ public class WorldTests
 	{
 		World.Reset();
 		World w = null; SeesawCatapultController saw = null; GameObject snap = null, end = null;
-		GameObject[] bomb = new GameObject[2]; SpellObjectController log = null, barrel = null, b0 = null;
+		GameObject[] bomb = new GameObject[2]; SpellObjectController log = null, barrel = null, b0 = null, far = null;
 		Host.Build(() =>
 		{
 			w = World.Rig();
@@ -237,6 +238,8 @@ public class WorldTests
 			World.Add<BoxCollider>(r);
 			(log = World.Add<SpellObjectController>(l)).isFlammable = true;
 			(barrel = World.Add<SpellObjectController>(r)).isFlammable = true;
+			World.Add<BoxCollider>((far = World.Add<SpellObjectController>(World.Obj("Far Log"))).gameObject);
+			far.isFlammable = true;
 		});
 		Host.Frame();
 		Assert.False(snap.activeSelf);
@@ -268,11 +271,12 @@ public class WorldTests
 		bomb[1].GetComponent<SpellObjectController>().IgniteObject();
 		Host.Run(1.1f);
 		Assert.False(log.isOnFire || barrel.isOnFire);
+		far.transform.position = bomb[1].transform.position + new Vector3(6, 0, 0);
 		GameObject rock = World.Obj("Rock", null, 0, 0, 2.5f);
 		rock.tag = "Explodable";
 		World.Add<BoxCollider>(rock);
 		Host.Frame();
-		Assert.True(log.isOnFire && barrel.isOnFire);
+		Assert.True(log.isOnFire && barrel.isOnFire && !far.isOnFire);
 		Assert.True(!w.controller.itemCarryJoint.connectedBody && bomb[1] == null);
 		Assert.True(GameObject.Find("One shot audio").GetComponent<AudioSource>().isPlaying);
 	}
@@ -501,9 +505,11 @@ public class WorldTests
 			NPCPathing p = World.Add<NPCPathing>(npc);
 			p.automaticallyMove = true;
 			p.target = World.Obj("Well", null, 0, 0, 7).transform;
-			World.Add<NPCHobble>(legs = World.Obj("Body", npc.transform));
+			World.Add<NPCHobble>(legs = World.Obj("Body", npc.transform, 0, 0, 0.5f));
 		});
 		Host.Frame();
 		Assert.NotNull(legs.GetComponent<iTween>());
+		Host.Run(0.05f);
+		Assert.Equal(0.5f, legs.transform.localPosition.z);
 	}
 }

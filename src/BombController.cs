@@ -57,7 +57,7 @@ public class BombController : MonoBehaviour {
 		gameObject.SendMessage("PlaySoundThenDestroy");
 
 		Debug.Log("A BOMB?");
-		GameObject particles = (GameObject) Instantiate(explosionParticles);
+		GameObject particles = Instantiate(explosionParticles);
 		particles.transform.position = transform.position;
 		particles.GetComponent<ParticleSystem>().Emit(80);
 		RaycastHit[] hits = Physics.SphereCastAll(gameObject.transform.position, explosionRadius, new Vector3(1, 0, 0), 0f, (1 << 0 | 1 << 10));

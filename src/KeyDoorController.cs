@@ -30,7 +30,7 @@ public class KeyDoorController : MonoBehaviour
         if (other.gameObject.name.Contains("Tavern") && other.gameObject.name.Contains("Key"))
         {
             tavern = true;
-            SnapKeyToSlot(other.gameObject, tavernKeySlot.gameObject);
+            SnapKeyToSlot(other.gameObject, tavernKeySlot);
             other.gameObject.GetComponent<KeyController>().placedInDoor = true;
         }
         if (other.gameObject.name.Contains("Forge") && other.gameObject.name.Contains("Key"))

@@ -11,9 +11,7 @@ public class ObjectEffects : MonoBehaviour
 
 	public void ActivateEffect(int effectIndex)
     {
-		EffectSequence tempES = possibleEffects[effectIndex - 1];
-
-		foreach(Effect ef in tempES.effects)
+		foreach(Effect ef in possibleEffects[effectIndex - 1].effects)
         {
 
 			if (ef.messageParam == -1)

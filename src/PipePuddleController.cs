@@ -23,7 +23,7 @@ public class PipePuddleController : PuddleController {
     {
         base.FreezeOver();
 
-        waterPipeParticleSystem.GetComponent<ParticleSystem>().Pause();
+        waterPipeParticleSystem.Pause();
 
         Gradient frozenGradient = new Gradient();
         // Colours alternate white and light blue at quarter steps of particle lifetime, with
@@ -63,7 +63,7 @@ public class PipePuddleController : PuddleController {
         // The colour is restored only while the puddle is still iced, the same test the base uses.
         if (waterPuddle.GetComponent<SpellObjectController>().isIced)
         {
-            waterPipeParticleSystem.GetComponent<ParticleSystem>().Play();
+            waterPipeParticleSystem.Play();
             ParticleSystem.ColorOverLifetimeModule colorOverLifetime = waterPipeParticleSystem.colorOverLifetime;
             colorOverLifetime.color = waterParticleColor;
         }

@@ -35,7 +35,7 @@ public class SpellObjectController : MonoBehaviour
     {
         if (!isOnFire && !hideFireParticles) 
         {
-            GameObject fireSpell = Instantiate(extFireSpell) as GameObject;
+            GameObject fireSpell = Instantiate(extFireSpell);
             fireSpell.transform.position = transform.TransformPoint(firePosition);
             fireSpell.transform.rotation = transform.rotation;
             fireSpell.transform.parent = transform;
@@ -130,7 +130,7 @@ public class SpellObjectController : MonoBehaviour
             return;           
         }
 
-        GameObject sparkWarp = Instantiate(sparkBurst) as GameObject;
+        GameObject sparkWarp = Instantiate(sparkBurst);
         sparkWarp.transform.position = transform.TransformPoint(firePosition);
         sparkWarp.transform.rotation = transform.rotation;
         sparkWarp.transform.parent = transform;

@@ -37,7 +37,7 @@ public class WaterFountainController : MonoBehaviour
         }
 
         waterColliderObject.GetComponent<Collider>().isTrigger = false;
-        waterParticles.GetComponent<ParticleSystem>().Pause();
+        waterParticles.Pause();
 
         Gradient ourGradient = new Gradient();
         // Five colour keys alternate white and pale cyan at quarter steps, with a constant alpha
@@ -74,7 +74,7 @@ public class WaterFountainController : MonoBehaviour
         if (waterColliderObject.GetComponent<SpellObjectController>().isIced)
         {
             waterColliderObject.GetComponent<Collider>().isTrigger = true;
-            waterParticles.GetComponent<ParticleSystem>().Play();
+            waterParticles.Play();
             ParticleSystem.ColorOverLifetimeModule colorOverLifetime = waterParticles.colorOverLifetime;
             colorOverLifetime.color = waterParticleColor;
         }

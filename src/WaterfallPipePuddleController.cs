@@ -25,7 +25,7 @@ public class WaterfallPipePuddleController : WaterfallPuddleController
     {
         base.FreezeOver();
 
-        waterPipeParticleSystem.GetComponent<ParticleSystem>().Pause();
+        waterPipeParticleSystem.Pause();
         Gradient ourGradient = new Gradient();
         GradientColorKey[] colorKey = new GradientColorKey[5];
         GradientAlphaKey[] alphaKey = new GradientAlphaKey[2];
@@ -58,7 +58,7 @@ public class WaterfallPipePuddleController : WaterfallPuddleController
         base.UnfreezePuddle();
         if (waterPuddle.GetComponent<SpellObjectController>().isIced)
         {
-            waterPipeParticleSystem.GetComponent<ParticleSystem>().Play();
+            waterPipeParticleSystem.Play();
             ParticleSystem.ColorOverLifetimeModule colorOverLifetime = waterPipeParticleSystem.colorOverLifetime;
             colorOverLifetime.color = waterParticleColor;
         }

@@ -5,7 +5,6 @@
  * back, and UnfreezePuddle then applies whichever one the current blocked and waterRaised pair
  * calls for. Update treats a destroyed cube as having left.
  */
-using System.Collections;
 using UnityEngine;
 
 public class WaterfallPuddleController : PuddleController
@@ -52,7 +51,7 @@ public class WaterfallPuddleController : PuddleController
     }
     void StopParticles()
     {
-        waterfallParticleSystem.GetComponent<ParticleSystem>().Stop();
+        waterfallParticleSystem.Stop();
         if (waterStreams)
         {
             waterStreams.SetActive(false);
@@ -61,7 +60,7 @@ public class WaterfallPuddleController : PuddleController
 
     void StartParticles()
     {
-        waterfallParticleSystem.GetComponent<ParticleSystem>().Play();
+        waterfallParticleSystem.Play();
         if (waterStreams)
         {
             waterStreams.SetActive(true);
@@ -146,7 +145,6 @@ public class WaterfallPuddleController : PuddleController
         // waterRaised stops repeated calls from re-running the tween and the success message.
         if (!waterRaised)
         {
-            Hashtable args = new Hashtable();
             iTween.MoveTo(waterPuddle, originalPosition + Vector3.up * waterVerticalMove, 2);
             StopParticles();
             waterRaised = true;

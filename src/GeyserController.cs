@@ -58,9 +58,9 @@ public class GeyserController : MonoBehaviour
 	{
 		// Cast a ray upwards from the geyser
 		RaycastHit hit;
-		Vector3 direction = transform.position;
+		Vector3 origin = transform.position;
 		Vector3 upwards = Vector3.up;
-		if (Physics.Raycast(direction, upwards, out hit, verticalForceMaxDistance))
+		if (Physics.Raycast(origin, upwards, out hit, verticalForceMaxDistance))
 		{
 			// ... and if a particular object was hit, then add forces until it's too high
 			if (hit.collider.attachedRigidbody && hit.collider.gameObject.name.Contains("Earth"))
@@ -75,8 +75,8 @@ public class GeyserController : MonoBehaviour
 				hurtBox.enabled = false;
 
 				float force = verticalForceMagnitude / ((hit.distance * hit.distance) / 1000.0f + 1);
-				Vector3 relativeForce = upwards * force;
-				hit.collider.attachedRigidbody.AddForce(relativeForce);
+				Vector3 upwardForce = upwards * force;
+				hit.collider.attachedRigidbody.AddForce(upwardForce);
 			}
 			else {
 				hittingEarthCube = false;

@@ -12,7 +12,7 @@ using UnityEngine;
 
 public class SeesawCatapultController : MonoBehaviour
 {
-    private Quaternion OgPosition;
+    private Quaternion originalRotation;
     public GameObject player;
     public GameObject bombSnap;
     private bool fansStopped = false;
@@ -98,14 +98,14 @@ public class SeesawCatapultController : MonoBehaviour
     {
         // Only the Y and Z of this rotation are reused, so both the launch and the reset tilt on X
         // alone and keep the seesaw's heading.
-        OgPosition = gameObject.transform.rotation;
+        originalRotation = gameObject.transform.rotation;
         if (fansStopped && currBomb)
         {
             currBomb.SendMessage("StartFollowingPath");
         }
 
         Hashtable args = new Hashtable();
-        args.Add("rotation", new Vector3(40, OgPosition.eulerAngles.y, OgPosition.eulerAngles.z));
+        args.Add("rotation", new Vector3(40, originalRotation.eulerAngles.y, originalRotation.eulerAngles.z));
         args.Add("time", .7f);
         args.Add("easetype", iTween.EaseType.easeOutElastic);
         args.Add("oncomplete", "FinishLaunching");
@@ -127,7 +127,7 @@ public class SeesawCatapultController : MonoBehaviour
         bombSnap.SetActive(true);
 
         Hashtable args = new Hashtable();
-        args.Add("rotation", new Vector3(-10, OgPosition.eulerAngles.y, OgPosition.eulerAngles.z));
+        args.Add("rotation", new Vector3(-10, originalRotation.eulerAngles.y, originalRotation.eulerAngles.z));
         args.Add("time", .8f);
         args.Add("easetype", iTween.EaseType.linear);
         iTween.RotateTo(gameObject, args);

@@ -130,10 +130,10 @@ public class SpellObjectController : MonoBehaviour
             return;           
         }
 
-        GameObject sparkWarp = Instantiate(sparkBurst);
-        sparkWarp.transform.position = transform.TransformPoint(firePosition);
-        sparkWarp.transform.rotation = transform.rotation;
-        sparkWarp.transform.parent = transform;
+        GameObject sparks = Instantiate(sparkBurst);
+        sparks.transform.position = transform.TransformPoint(firePosition);
+        sparks.transform.rotation = transform.rotation;
+        sparks.transform.parent = transform;
 		
         isElectrified = true;
 		

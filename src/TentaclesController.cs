@@ -27,17 +27,17 @@ public class TentaclesController : MonoBehaviour
             if (tentacleMesh)
             {
 
-                Hashtable args = new Hashtable();
-                args.Add("amount", new Vector3(30, 0, 0));
-                args.Add("time", 1.0f);
-                args.Add("islocal", true);
-                iTween.RotateAdd(tentacle.gameObject, args);
+                Hashtable rotateArgs = new Hashtable();
+                rotateArgs.Add("amount", new Vector3(30, 0, 0));
+                rotateArgs.Add("time", 1.0f);
+                rotateArgs.Add("islocal", true);
+                iTween.RotateAdd(tentacle.gameObject, rotateArgs);
 
-                Hashtable args2 = new Hashtable();
-                args2.Add("amount", new Vector3(0, 15, 0));
-                args2.Add("time", .5f);
-                args2.Add("islocal", true);
-                iTween.MoveBy(tentacle.gameObject, args2);
+                Hashtable moveArgs = new Hashtable();
+                moveArgs.Add("amount", new Vector3(0, 15, 0));
+                moveArgs.Add("time", .5f);
+                moveArgs.Add("islocal", true);
+                iTween.MoveBy(tentacle.gameObject, moveArgs);
             }
         }
 
@@ -72,14 +72,14 @@ public class TentaclesController : MonoBehaviour
 
             if (tentacleMesh)
             {
-                float t = tentacleMesh.GetBlendShapeWeight(1);
+                float strikeWeight = tentacleMesh.GetBlendShapeWeight(1);
                 // At 100 per second the strike weight passes 100 in about one second; the flag
                 // clears as soon as any one tentacle passes it.
-                float f = Time.deltaTime * 100;
+                float weightStep = Time.deltaTime * 100;
 
-                tentacleMesh.SetBlendShapeWeight(1, t + f);
+                tentacleMesh.SetBlendShapeWeight(1, strikeWeight + weightStep);
 
-                if (t > 100)
+                if (strikeWeight > 100)
                 {
                     attacking = false;
                 }
@@ -95,16 +95,16 @@ public class TentaclesController : MonoBehaviour
 
             if (tentacleMesh)
             {
-                float t = tentacleMesh.GetBlendShapeWeight(0);
-                float d = tentacleMesh.GetBlendShapeWeight(1);
+                float deathWeight = tentacleMesh.GetBlendShapeWeight(0);
+                float strikeWeight = tentacleMesh.GetBlendShapeWeight(1);
                 // Twice as fast as the strike: shape 0 grows and shape 1 shrinks by 200 per
                 // second, which takes about half a second at a steady frame rate.
-                float f = Time.deltaTime * 200;
+                float weightStep = Time.deltaTime * 200;
 
-                tentacleMesh.SetBlendShapeWeight(0, t + f);
-                tentacleMesh.SetBlendShapeWeight(1, d - f);
+                tentacleMesh.SetBlendShapeWeight(0, deathWeight + weightStep);
+                tentacleMesh.SetBlendShapeWeight(1, strikeWeight - weightStep);
 
-                if (t > 100)
+                if (deathWeight > 100)
                 {
                     dying = false;
                 }

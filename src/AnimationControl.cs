@@ -27,11 +27,6 @@ public class AnimationControl : MonoBehaviour
 	/// </summary>
 	float sprint;
 
-	public AnimationControl()
-    {
-
-    }
-
 	// Start is called before the first frame update
 	void Start()
 	{

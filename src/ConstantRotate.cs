@@ -27,17 +27,17 @@ public class ConstantRotate : MonoBehaviour
         {
             // The degrees per frame are deltaTime × modifier × speed, negated when rotateRight is
             // set. For example, 0.02 × 1 × 1 gives −0.02 degrees this frame.
-            gameObject.transform.Rotate(Time.deltaTime * rotSpeedModifier * rotateSpeed * (rotateRight ? -1 : 1), 0, 0); // axis"," amount"," what do you want to multiply it by"," if true then negative speed
+            gameObject.transform.Rotate(Time.deltaTime * rotSpeedModifier * rotateSpeed * (rotateRight ? -1 : 1), 0, 0); // axis, amount, what do you want to multiply it by, if true then negative speed
         }
 
         else if (axis == 2)
         {
-            gameObject.transform.Rotate(0, Time.deltaTime * rotSpeedModifier * rotateSpeed * (rotateRight ? -1 : 1), 0); // axis"," amount"," what do you want to multiply it by"," if true then negative speed
+            gameObject.transform.Rotate(0, Time.deltaTime * rotSpeedModifier * rotateSpeed * (rotateRight ? -1 : 1), 0); // axis, amount, what do you want to multiply it by, if true then negative speed
         }
 
         else if (axis == 3)
         {
-            gameObject.transform.Rotate(0, 0, Time.deltaTime * rotSpeedModifier * rotateSpeed * (rotateRight ? -1 : 1)); // axis"," amount"," what do you want to multiply it by"," if true then negative speed
+            gameObject.transform.Rotate(0, 0, Time.deltaTime * rotSpeedModifier * rotateSpeed * (rotateRight ? -1 : 1)); // axis, amount, what do you want to multiply it by, if true then negative speed
         }
 
     }

@@ -238,7 +238,7 @@ public class DialogueController : MonoBehaviour {
     /// while the last first-time line was showing.
     /// </summary>
     private void Deactivate(bool walkedOff) {
-        if (!walkedOff || ((walkedOff && currentText == text.Length - 1))) {
+        if (!walkedOff || (walkedOff && currentText == text.Length - 1)) {
             firstTime = false;
         }
 

@@ -92,7 +92,7 @@ public class DragonShootingController : MonoBehaviour
         targeted = true;
     }
 
-    public void ShootFireAtTarget(float projectileSpeed = 20f)
+    public void ShootFireAtTarget(float projectileSpeed = DragonShootingController.projectileSpeed)
     {
         Vector3 shotDir = (target - spawnLocation.position);
         GameObject fireball = Instantiate(projectilePrefab, spawnLocation.position, spawnLocation.rotation);
